@@ -58,12 +58,12 @@ public class GameManager : MonoBehaviour {
 	}
 
 	private void GameOver() {
+		// Runs before the list is cleared, so the depth is the lowest root's; y is negative going
+		// down, so it is negated for display.
+		uiManager.DisplayGameOver((int)(-1 * LowestRootPosition().y));
 		_roots.Clear();
 		initialized = false;
 		CancelInvoke("GameUpdate");
-		// Runs after the list is cleared, so the depth comes from CurrentRoot alone; y is negative
-		// going down, so it is negated for display.
-		uiManager.DisplayGameOver((int)(-1 * LowestRootPosition().y));
 	}
 
 	public void ChangeDirection(Direction newDirection) {
@@ -160,9 +160,13 @@ public class GameManager : MonoBehaviour {
 		}
 		
 		// Do the thing
-		for(int i = 0; i < _roots.Count; i++) {
-			// Move may call RemoveRoot, which shrinks the list during this loop.
-			_roots[i].Move();
+		// Move may call RemoveRoot, which shrinks the list, so a copy is walked; none moves once the
+		// game has ended.
+		foreach(Root root in _roots.ToArray()) {
+			if(!initialized) {
+				break;
+			}
+			root.Move();
 		}
 
 		// Do level things
@@ -175,6 +179,8 @@ public class GameManager : MonoBehaviour {
 		}
 
 		_roots.Remove(rootToRemove);
+		// Keeps currentRootIndex on the selected root, or -1 when that was removed.
+		currentRootIndex = _roots.IndexOf(_currentRoot);
 		if(_roots.Count == 0) {
 			// Losing the last root drains all remaining lives, ending the game at once.
 			while(_numLives > 0) {

@@ -256,4 +256,51 @@ public class GameTests {
 			Assert.DoesNotContain(rocks, other => other.y == rock.y && Mathf.Abs(other.x - rock.x) is > 0 and < 1.5f);
 		}
 	}
+
+	// Lives run out on the selected root while the first root is deeper.
+	[Fact]
+	public void FinalDepth_IsTheLowestRootsAsTheGameEnds() {
+		Root first = Begin(Deep);
+		Root split = Split();
+		Game.NumLives = 1;
+		SteerSplitRootIntoFirst(first, split);
+		Assert.True(UI.gameOverLabel.enabled);
+		Assert.Equal("CONGRATULATIONS!\nYOU REACHED " + (int)-first.Position.y + " FT", UI.finalScoreLabel.text);
+	}
+
+	// The second root moves in the tick the first dies, unless that death ended the game.
+	[Theory]
+	[InlineData(3, true)]
+	[InlineData(1, false)]
+	public void Ticks_MoveEveryLiveRootOnceAndNoneAfterTheGameEnds(int lives, bool moves) {
+		Root first = Begin(FirstRootHitsRock);
+		Root second = Split();
+		Game.NumLives = lives;
+		Vector2 before;
+		do {
+			before = second.Position;
+			Tick();
+		} while (Game.Roots.Contains(first));
+		Assert.Equal(moves, Mathf.Abs(second.Position.x - before.x) + Mathf.Abs(second.Position.y - before.y) > .1f);
+		Assert.Equal(lives - 1, Game.NumLives);
+	}
+
+	[Fact]
+	public void Space_AfterAnEarlierRootDiesSelectsAnotherLiveRoot() {
+		Begin(EarlierRootDies);
+		while (Game.Roots.Count < 3) {
+			Tick();
+		}
+		Root third = Game.Roots[2];
+		Space();
+		Space();
+		Assert.Same(third, Game.CurrentRoot);
+		while (Game.Roots.Count == 3) {
+			Tick();
+		}
+		Assert.Contains(third, Game.Roots);
+		Space();
+		Assert.NotSame(third, Game.CurrentRoot);
+		Assert.Contains(Game.CurrentRoot, Game.Roots);
+	}
 }

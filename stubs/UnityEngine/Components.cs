@@ -36,6 +36,8 @@ namespace UnityEngine {
 
 	public class MonoBehaviour : Behaviour {
 		internal bool started;
+		// The script's Update, found once when it starts.
+		internal Action update;
 
 		public void StartCoroutine(IEnumerator routine) {
 			Engine.Run(routine);

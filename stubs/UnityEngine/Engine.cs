@@ -57,11 +57,12 @@ namespace UnityEngine {
 			foreach (MonoBehaviour behaviour in behaviours) {
 				if (!behaviour.started) {
 					behaviour.started = true;
+					behaviour.update = behaviour.Method("Update");
 					behaviour.Method("Start")?.Invoke();
 				}
 			}
 			foreach (MonoBehaviour behaviour in behaviours) {
-				behaviour.Method("Update")?.Invoke();
+				behaviour.update?.Invoke();
 			}
 			foreach (Routine routine in routines.ToArray()) {
 				if (frame >= routine.frame && time >= routine.until) {

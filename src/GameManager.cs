@@ -216,14 +216,14 @@ public class GameManager : MonoBehaviour {
 		Root root = _roots[Random.Range(0, _roots.Count)];
 		int mult = Random.Range(0f, 1f) < .5 ? -1 : 1;
 		// With a 20 pixel width, 20/100*5 gives 1 unit to the chosen side.
-		float xOffHalf = mult * ((float)root.WidthPixels/Constants.PIXELS_PER_UNIT) * 5;
+		float xOffset = mult * ((float)root.WidthPixels/Constants.PIXELS_PER_UNIT) * 5;
 		
 		// Four points ahead of the split must be empty, on any layer, before a root may spawn
 		// there.
-		if(Physics2D.OverlapPoint (new Vector2(root.Position.x + xOffHalf, root.Position.y))  == null) {
-			if(Physics2D.OverlapPoint (new Vector2(root.Position.x + xOffHalf, root.Position.y-Mathf.Abs(xOffHalf)))  == null) {
-				if(Physics2D.OverlapPoint (new Vector2(root.Position.x + xOffHalf/2, root.Position.y))  == null) {
-					if(Physics2D.OverlapPoint (new Vector2(root.Position.x + xOffHalf, root.Position.y-Mathf.Abs(xOffHalf/2)))  == null) {
+		if(Physics2D.OverlapPoint (new Vector2(root.Position.x + xOffset, root.Position.y))  == null) {
+			if(Physics2D.OverlapPoint (new Vector2(root.Position.x + xOffset, root.Position.y-Mathf.Abs(xOffset)))  == null) {
+				if(Physics2D.OverlapPoint (new Vector2(root.Position.x + xOffset/2, root.Position.y))  == null) {
+					if(Physics2D.OverlapPoint (new Vector2(root.Position.x + xOffset, root.Position.y-Mathf.Abs(xOffset/2)))  == null) {
 						// Spawn other root here
 						GameObject rootGameObject = new GameObject("Root");
 						Root newSplitRoot = rootGameObject.AddComponent<Root>();
@@ -239,10 +239,10 @@ public class GameManager : MonoBehaviour {
 		}
 		// If neither side is clear no root spawns, and the threshold is unchanged, so it retries
 		// next tick.
-		if(Physics2D.OverlapPoint (new Vector2(root.Position.x - xOffHalf, root.Position.y))  == null) {// If first direction couldnt spawn, try the opposite direction
-			if(Physics2D.OverlapPoint (new Vector2(root.Position.x - xOffHalf, root.Position.y-Mathf.Abs(xOffHalf)))  == null) {
-				if(Physics2D.OverlapPoint (new Vector2(root.Position.x - xOffHalf/2, root.Position.y))  == null) {
-					if(Physics2D.OverlapPoint (new Vector2(root.Position.x - xOffHalf, root.Position.y-Mathf.Abs(xOffHalf/2)))  == null) {
+		if(Physics2D.OverlapPoint (new Vector2(root.Position.x - xOffset, root.Position.y))  == null) {// If first direction couldnt spawn, try the opposite direction
+			if(Physics2D.OverlapPoint (new Vector2(root.Position.x - xOffset, root.Position.y-Mathf.Abs(xOffset)))  == null) {
+				if(Physics2D.OverlapPoint (new Vector2(root.Position.x - xOffset/2, root.Position.y))  == null) {
+					if(Physics2D.OverlapPoint (new Vector2(root.Position.x - xOffset, root.Position.y-Mathf.Abs(xOffset/2)))  == null) {
 						// Spawn other root here
 						GameObject rootGameObject = new GameObject("Root");
 						Root newSplitRoot = rootGameObject.AddComponent<Root>();

@@ -90,7 +90,7 @@ public class LevelManager : MonoBehaviour {
 			bool prevFilled = false;
 			// One shift per row slides all its rocks sideways together so they do not line up on
 			// the grid.
-			float sinOffset = Random.Range(-.5f, .5f);
+			float rowOffset = Random.Range(-.5f, .5f);
 			for(float colPos = -viewportWidth/2; colPos < viewportWidth/2; colPos ++){
 				GameObject instance = Instantiate(prefabs.dirtPrefab, new Vector3(colPos, lastRowY, 0), Quaternion.identity) as GameObject;
 				instance.transform.parent = dirtParent;
@@ -98,7 +98,7 @@ public class LevelManager : MonoBehaviour {
 				float randomNum = Random.Range(0f, 1f);
 				// No two rocks in adjacent columns, which leaves the column after a rock open.
 				if(prevFilled == false && randomNum < rockPercentage) {
-					instance = Instantiate(prefabs.GetRockPrefab(), new Vector3(colPos + sinOffset, lastRowY, 0), Quaternion.identity) as GameObject;
+					instance = Instantiate(prefabs.GetRockPrefab(), new Vector3(colPos + rowOffset, lastRowY, 0), Quaternion.identity) as GameObject;
 					instance.transform.parent = dirtParent;
 					prevFilled = true;
 				}else {
